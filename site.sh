@@ -47,9 +47,9 @@ start_site() {
         > "$RUN/fastcgi.log" 2>&1 < /dev/null &
     echo $! > "$RUN/fastcgi.pid"
     nginx -c "$RUN/nginx.conf"
-    # 第一次請求時 Mono 編譯頁面，等到頁面回應
+    # 第一次請求時 Mono 編譯 Tools_mnt_01.aspx，等到頁面回應
     for i in $(seq 120); do
-        curl -sf -o /dev/null "$SITE_URL/Modules/Tools/mnt/Tools_mnt_02.aspx" && break
+        curl -sf -o /dev/null "$SITE_URL/FeedBack3/Modules_Tools/mnt_Tools/Tools_mnt_01.aspx" && break
         sleep 1
     done
 }
