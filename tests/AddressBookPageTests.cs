@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Net;
 using System.Text.Json.Nodes;
 using NPOI.SS.UserModel;
 using Xunit;
@@ -70,8 +71,9 @@ public class AddressBookPageTests
         Insert("乙", company, "媒體");
 
         JsonArray chosen = Site.Json(m_Site.Get(Site.Page2, "action", "loadJSon", "size", "9", "index", "0", "qryAB_COMPANY", company,
-            "column", "[名字]", "order", "order by [名字] desc")).AsArray();
+            "column", WebUtility.UrlEncode("[名字]"), "order", WebUtility.UrlEncode("order by convert([名字] using binary) desc"))).AsArray();
         Assert.Equal(new[] { "ROWNUM", "名字" }, chosen[0].AsObject().Select(p => p.Key));
+        Assert.Equal(new[] { "甲", "乙" }, chosen.Select(r => (string)r["名字"]));
 
         JsonArray fallback = Site.Json(m_Site.Get(Site.Page2, "action", "loadJSon", "size", "9", "index", "0", "qryAB_COMPANY", company,
             "column", "(select AB_UPDUSER)", "order", "order by sleep(1)")).AsArray();

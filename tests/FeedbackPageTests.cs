@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Net;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -49,8 +50,8 @@ public class FeedbackPageTests
         Assert.Equal("聯合報", (string)rows[0]["刊登新聞報紙"]);
         Assert.Equal("地方版", (string)rows[0]["刊登新聞版面"]);
 
-        JsonArray page2 = Site.Json(m_Site.Get(Site.Page1, "action", "loadJSon", "size", "2", "index", "1", "qryFB_NUM", num)).AsArray();
-        Assert.StartsWith(num + "c|||", (string)Assert.Single(page2)["編號"]);
+        JsonArray nextPage = Site.Json(m_Site.Get(Site.Page1, "action", "loadJSon", "size", "2", "index", "1", "qryFB_NUM", num)).AsArray();
+        Assert.StartsWith(num + "c|||", (string)Assert.Single(nextPage)["編號"]);
 
         Assert.Equal("1", m_Site.Get(Site.Page1, "action", "countJSon", "qryFB_NUM", num, "qryFB_BDATE", "20240201", "qryFB_EDATE", "20240331"));
         Assert.Equal("2", m_Site.Get(Site.Page1, "action", "countJSon", "qryFB_NUM", num, "qryFB_BDATE", "20240201"));
@@ -65,7 +66,8 @@ public class FeedbackPageTests
         Insert(num + "a", "20240105", "1");
         Insert(num + "b", "20240105", "1");
 
-        JsonArray chosen = List("qryFB_NUM", num, "column", "[編號],[刊登新聞時間]", "order", "order by [編號] desc");
+        // 頁面腳本送回 params 中已 UrlEncode 的 column、order
+        JsonArray chosen = List("qryFB_NUM", num, "column", WebUtility.UrlEncode("[編號],[刊登新聞時間]"), "order", WebUtility.UrlEncode("order by [編號] desc"));
         Assert.Equal(3, chosen[0].AsObject().Count);
         Assert.StartsWith(num + "b|||", (string)chosen[0]["編號"]);
 
@@ -98,6 +100,21 @@ public class FeedbackPageTests
         JsonNode msg = Site.Json(m_Site.Post(Site.Page1, "doInsert", "txtFB_NUM", num, "dateFB_DATE", "20240106"));
         Assert.Equal("DataError", (string)msg["kind"]);
         Assert.Equal("&lt;編號&gt; @l10n_Common.duplicate@", (string)msg["msg"]);
+        Assert.Equal("1", m_Site.Get(Site.Page1, "action", "countJSon", "qryFB_NUM", num));
+    }
+
+    [Fact]
+    public void DoInsert_DatabaseErrorAnswersFailed_AndRollsBack()
+    {
+        string num = Site.Unique("N");
+
+        JsonNode msg = Site.Json(m_Site.Post(Site.Page1, "doInsert", "txtFB_NUM", num, "dateFB_DATE", "abc"));
+        Assert.Equal("Failed", (string)msg["kind"]);
+        Assert.StartsWith("@l10n_Common.insertFailed@<br/>", (string)msg["msg"]);
+        Assert.Contains("FB_DATE", (string)msg["msg"]);
+        Assert.Equal("0", m_Site.Get(Site.Page1, "action", "countJSon", "qryFB_NUM", num));
+
+        Insert(num, "20240105", "1");
         Assert.Equal("1", m_Site.Get(Site.Page1, "action", "countJSon", "qryFB_NUM", num));
     }
 

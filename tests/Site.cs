@@ -74,8 +74,10 @@ public class Site
         return ms.ToArray();
     }
 
+    // 下載的檔案須止於 zip 結尾記錄，其後不得接上頁面的 HTML
     public static ISheet ReadXlsx(byte[] data)
     {
+        Xunit.Assert.Equal(new byte[] { 0x50, 0x4b, 5, 6 }, data[^22..^18]);
         return new XSSFWorkbook(new MemoryStream(data)).GetSheetAt(0);
     }
 
