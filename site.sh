@@ -11,6 +11,8 @@ PORT=${PORT:-8080}
 FCGI_PORT=${FCGI_PORT:-9000}
 RUN=/tmp/kn-site
 SITE_URL="http://127.0.0.1:$PORT"
+PAGE1_URL="$SITE_URL/FeedBack3/Modules_Tools/mnt_Tools/Tools_mnt_01.aspx"
+PAGE2_URL="$SITE_URL/Modules/Tools/mnt/Tools_mnt_02.aspx"
 # 與 src/web.config 的連線字串一致
 DB_NAME=kn
 DB_USER=kn
@@ -49,7 +51,7 @@ start_site() {
     nginx -c "$RUN/nginx.conf"
     # 第一次請求時 Mono 編譯 Tools_mnt_01.aspx，等到頁面回應
     for i in $(seq 120); do
-        curl -sf -o /dev/null "$SITE_URL/FeedBack3/Modules_Tools/mnt_Tools/Tools_mnt_01.aspx" && break
+        curl -sf -o /dev/null "$PAGE1_URL" && break
         sleep 1
     done
 }
@@ -59,8 +61,8 @@ start() {
     build
     start_db "${1:-}"
     start_site
-    echo "$SITE_URL/FeedBack3/Modules_Tools/mnt_Tools/Tools_mnt_01.aspx"
-    echo "$SITE_URL/Modules/Tools/mnt/Tools_mnt_02.aspx"
+    echo "$PAGE1_URL"
+    echo "$PAGE2_URL"
 }
 
 stop() {
