@@ -165,9 +165,12 @@ public class AddressBookPageTests
         string name = Site.Unique("P");
         string[] tooLong = Row("", name + "長", "", "其他");
         tooLong[6] = "09123456789";
+        // 每欄都過長：錯誤訊息超過錯誤訊息欄的 100 字
+        string[] allTooLong = Enumerable.Repeat(new string('長', 101), ImportHeader.Length).ToArray();
+        allTooLong[0] = "";
 
         Assert.Equal("partialSuccess", m_Site.Upload(Site.Page2, "book.xlsx", Site.Xlsx(ImportHeader,
-            Row("", name, "", "其他"), Row("", " ", "", "其他"), Row("", name + "類", "", ""), Row("", name + "信", "a@", "其他"), tooLong)));
+            Row("", name, "", "其他"), Row("", " ", "", "其他"), Row("", name + "類", "", ""), Row("", name + "信", "a@", "其他"), tooLong, allTooLong)));
         Assert.Equal("1", m_Site.Get(Site.Page2, "action", "countJSon", "qryAB_NAME", name));
 
         ISheet sheet = Site.ReadXlsx(m_Site.GetBytes(Site.Page2, "action", "doResponseImportError"));
@@ -175,6 +178,8 @@ public class AddressBookPageTests
         Assert.Equal(new[] { "姓名不得為空", "類別不得為空", "E-mail格式不正確", "手機長度不得超過10" },
             Enumerable.Range(1, 4).Select(i => sheet.GetRow(i).GetCell(0).StringCellValue));
         Assert.Equal(name + "信", sheet.GetRow(3).GetCell(2).StringCellValue);
+        Assert.StartsWith("姓名長度不得超過20", sheet.GetRow(5).GetCell(0).StringCellValue);
+        Assert.Contains("地址長度不得超過40", sheet.GetRow(5).GetCell(0).StringCellValue);
     }
 
     [Fact]

@@ -90,11 +90,11 @@ public class ProjBasePage : Page, IRequiresSessionState
     #endregion
 
     #region Excel
-    // dt 以 .xlsx 下載：工作表名稱 dt.TableName，第一列為欄名
+    // dt 以 .xlsx 下載：工作表名稱 dt.TableName（未命名時由 NPOI 命名），第一列為欄名
     protected void ExportExcel(string sFileName, DataTable dt)
     {
         IWorkbook workbook = new XSSFWorkbook();
-        ISheet sheet = workbook.CreateSheet(dt.TableName);
+        ISheet sheet = dt.TableName == "" ? workbook.CreateSheet() : workbook.CreateSheet(dt.TableName);
         IRow headerRow = sheet.CreateRow(0);
         foreach (DataColumn dc in dt.Columns)
         {

@@ -567,7 +567,9 @@ public partial class Modules_Tools_mnt_Tools_mnt_02 : ProjBasePage
                 dr["錯誤訊息"] = "";
                 if (lstError.Count > 0)
                 {
-                    dr["錯誤訊息"] = string.Join("\r\n", lstError.ToArray());
+                    //錯誤訊息欄位長度上限 100，超過的部分截掉
+                    string sError = string.Join("\r\n", lstError.ToArray());
+                    dr["錯誤訊息"] = sError.Substring(0, Math.Min(sError.Length, 100));
                     dtError.ImportRow(dr);
                     continue;
                 }
@@ -652,7 +654,7 @@ public partial class Modules_Tools_mnt_Tools_mnt_02 : ProjBasePage
                 catch (Exception ex)
                 {
                     db.RollbackTrans();
-                    dr["錯誤訊息"] = ex.Message;
+                    dr["錯誤訊息"] = ex.Message.Substring(0, Math.Min(ex.Message.Length, 100));
                     dtError.ImportRow(dr);
                 }
             }
