@@ -191,7 +191,7 @@ public partial class Modules_Tools_mnt_Tools_mnt_01 : ProjBasePage
 
             
                 DataTable dt = new DataTable();
-                if (myDB.Query(ref dt, sbSqlList.ToString(), (DBParam[])aParamsList.ToArray()))
+                if (myDB.Query(ref dt, sbSqlList.ToString(), aParamsList.ToArray()))
                 {
                     dt.Columns.Add("刊登新聞時間1", Type.GetType("System.String"));
                     foreach (DataRow dr in dt.Rows)
@@ -226,7 +226,7 @@ public partial class Modules_Tools_mnt_Tools_mnt_01 : ProjBasePage
                 sbSqlCount.Append(strInnerSql(sAction, ref aParamsCount));
                 sbSqlCount.Append(" ) as CountJSon");
 
-                strResult = myDB.QueryFld<string>(sbSqlCount.ToString(), (DBParam[])aParamsCount.ToArray(), "0");
+                strResult = myDB.QueryFld<string>(sbSqlCount.ToString(), aParamsCount.ToArray(), "0");
                 break;
 
             default:
@@ -290,7 +290,7 @@ public partial class Modules_Tools_mnt_Tools_mnt_01 : ProjBasePage
 
         DataTable dt = new DataTable();
 
-        if (!myDB.Query(ref dt, sbSql.ToString(), (DBParam[])aParams.ToArray() ))
+        if (!myDB.Query(ref dt, sbSql.ToString(), aParams.ToArray() ))
         {
             strResult = "查無符合條件資料";
             if (myDB.Exception != null)
@@ -338,7 +338,7 @@ public partial class Modules_Tools_mnt_Tools_mnt_01 : ProjBasePage
                 // 取得 SN
                 strSql = "\r\n                select max(FB_SN) from SC_FEEDBACK;\r\n                ";
 
-                intSN = myDB.QueryFld<int>(strSql, (DBParam[])null, 0) + 1;
+                intSN = myDB.QueryFld<int>(strSql, null, 0) + 1;
 
                 // 新增資料檔
                 strSql = "\r\n                insert into SC_FEEDBACK (  \r\n                FB_SN, FB_NUM, FB_DATE, FB_NEWSPAPER, FB_LAYOUT,\r\n                FB_PAGE, FB_COUNT, FB_WAY, FB_WHERE, FB_EXPERT,\r\n                FB_INFLICTER_SEX, FB_INFLICTER_AGE, FB_INFLICTER_MARRIAGE, FB_INFLICTER_SUICIDE, FB_INFLICTER_DISEASE,\r\n                FB_INFLICTER_SPIRIT, FB_INFLICTER_WINE, FB_INFLICTER_LERRER, FB_INFLICTER_RECORD, FB_INFLICTER_FACTOR,\r\n                FB_INFLICTER_RESULT, FB_VICTIMCOUNT, FB_BETWEEN, FB_RELATIONSHIP, FB_KIND,\r\n                FB_VICTIM_SEX, FB_VICTIM_AGE, FB_VICTIM_MURDER, FB_VICTIM_SPIRIT, FB_VICTIM_DISEASE,\r\n                FB_VICTIM_RESULT, FB_UPDDATE, FB_UPDUSER \r\n                ) values ( \r\n                ? , ? , ? , ? , ? ,\r\n                ? , ? , ? , ? , ? ,\r\n                ? , ? , ? , ? , ? ,\r\n                ? , ? , ? , ? , ? ,\r\n                ? , ? , ? , ? , ? ,\r\n                ? , ? , ? , ? , ? ,\r\n                ? , ? , ?  \r\n                ) \r\n                ";
