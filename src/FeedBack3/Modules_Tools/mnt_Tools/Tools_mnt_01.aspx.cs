@@ -243,18 +243,42 @@ public partial class Modules_Tools_mnt_Tools_mnt_01 : ProjBasePage
         switch (sAction)
         {
             case "loadJSon":
-                sbInnerSql.Append(" \r\n                select \r\n                FB_SN as [流水號],\r\n                concat(FB_NUM, '|||',FB_SN) as [編號], \r\n                FB_DATE as [刊登新聞時間], \r\n                case FB_NEWSPAPER \r\n                    when '1' then '中國時報'\r\n                    when '2' then '聯合報'\r\n                    when '3' then '自由時報'\r\n                    when '4' then '蘋果日報'\r\n                end as [刊登新聞報紙],\r\n                case FB_LAYOUT \r\n                    when '1' then '全國版'\r\n                    when '2' then '地方版'\r\n                end as [刊登新聞版面],\r\n                FB_PAGE as [版面序號]\r\n                ");
+                sbInnerSql.Append(@" 
+                select 
+                FB_SN as [流水號],
+                concat(FB_NUM, '|||',FB_SN) as [編號], 
+                FB_DATE as [刊登新聞時間], 
+                case FB_NEWSPAPER 
+                    when '1' then '中國時報'
+                    when '2' then '聯合報'
+                    when '3' then '自由時報'
+                    when '4' then '蘋果日報'
+                end as [刊登新聞報紙],
+                case FB_LAYOUT 
+                    when '1' then '全國版'
+                    when '2' then '地方版'
+                end as [刊登新聞版面],
+                FB_PAGE as [版面序號]
+                ");
                 break;
 
             case "countJSon":
-                sbInnerSql.Append(" \r\n                select \r\n                FB_SN\r\n                ");
+                sbInnerSql.Append(@" 
+                select 
+                FB_SN
+                ");
                 break;
 
             default:
                 break;
         }
 
-        sbInnerSql.Append("\r\n        from SC_FEEDBACK\r\n        where (?='' or FB_NUM like ?)\r\n        and (?=0 or FB_DATE >= ?)\r\n        and (?=0 or FB_DATE <= ?)\r\n        ");
+        sbInnerSql.Append(@"
+        from SC_FEEDBACK
+        where (?='' or FB_NUM like ?)
+        and (?=0 or FB_DATE >= ?)
+        and (?=0 or FB_DATE <= ?)
+        ");
         aParams.Add(new DBParam("@FB_NUM", m_FB_NUM));
         aParams.Add(new DBParam("@FB_NUM", "%" + m_FB_NUM + "%"));
         aParams.Add(new DBParam("@FB_BDATE", m_FB_BDATE));
@@ -285,7 +309,19 @@ public partial class Modules_Tools_mnt_Tools_mnt_01 : ProjBasePage
         StringBuilder sbSql = new StringBuilder();
         DBParams aParams = new DBParams();
 
-        sbSql.Append(" \r\n        select \r\n        FB_SN as [KEY],\r\n        FB_SN, FB_NUM, FB_DATE, FB_NEWSPAPER, FB_LAYOUT,\r\n        FB_PAGE, FB_COUNT, FB_WAY, FB_WHERE, FB_EXPERT,\r\n        FB_INFLICTER_SEX, FB_INFLICTER_AGE, FB_INFLICTER_MARRIAGE, FB_INFLICTER_SUICIDE, FB_INFLICTER_DISEASE,\r\n        FB_INFLICTER_SPIRIT, FB_INFLICTER_WINE, FB_INFLICTER_LERRER, FB_INFLICTER_RECORD, FB_INFLICTER_FACTOR,\r\n        FB_INFLICTER_RESULT, FB_VICTIMCOUNT, FB_BETWEEN, FB_RELATIONSHIP, FB_KIND,\r\n        FB_VICTIM_SEX, FB_VICTIM_AGE, FB_VICTIM_MURDER, FB_VICTIM_SPIRIT, FB_VICTIM_DISEASE,\r\n        FB_VICTIM_RESULT, FB_UPDDATE, FB_UPDUSER \r\n        from SC_FEEDBACK\r\n        where FB_SN=?\r\n        ");
+        sbSql.Append(@" 
+        select 
+        FB_SN as [KEY],
+        FB_SN, FB_NUM, FB_DATE, FB_NEWSPAPER, FB_LAYOUT,
+        FB_PAGE, FB_COUNT, FB_WAY, FB_WHERE, FB_EXPERT,
+        FB_INFLICTER_SEX, FB_INFLICTER_AGE, FB_INFLICTER_MARRIAGE, FB_INFLICTER_SUICIDE, FB_INFLICTER_DISEASE,
+        FB_INFLICTER_SPIRIT, FB_INFLICTER_WINE, FB_INFLICTER_LERRER, FB_INFLICTER_RECORD, FB_INFLICTER_FACTOR,
+        FB_INFLICTER_RESULT, FB_VICTIMCOUNT, FB_BETWEEN, FB_RELATIONSHIP, FB_KIND,
+        FB_VICTIM_SEX, FB_VICTIM_AGE, FB_VICTIM_MURDER, FB_VICTIM_SPIRIT, FB_VICTIM_DISEASE,
+        FB_VICTIM_RESULT, FB_UPDDATE, FB_UPDUSER 
+        from SC_FEEDBACK
+        where FB_SN=?
+        ");
         aParams.Add(new DBParam("@FB_SN", sValue));
 
         DataTable dt = new DataTable();
@@ -316,7 +352,12 @@ public partial class Modules_Tools_mnt_Tools_mnt_01 : ProjBasePage
         DBParams aParams;
 
         // 檢查有無同編號資料
-        strSql = "\r\n        select \r\n        FB_NUM\r\n        from SC_FEEDBACK \r\n        where FB_NUM=?\r\n        ";
+        strSql = @"
+        select 
+        FB_NUM
+        from SC_FEEDBACK 
+        where FB_NUM=?
+        ";
         aParams = new DBParams();
         aParams.Add(new DBParam("@FB_NUM", GetQueryString<string>("txtFB_NUM", "")));
 
@@ -336,12 +377,32 @@ public partial class Modules_Tools_mnt_Tools_mnt_01 : ProjBasePage
 
 
                 // 取得 SN
-                strSql = "\r\n                select max(FB_SN) from SC_FEEDBACK;\r\n                ";
+                strSql = @"
+                select max(FB_SN) from SC_FEEDBACK;
+                ";
 
                 intSN = myDB.QueryFld<int>(strSql, null, 0) + 1;
 
                 // 新增資料檔
-                strSql = "\r\n                insert into SC_FEEDBACK (  \r\n                FB_SN, FB_NUM, FB_DATE, FB_NEWSPAPER, FB_LAYOUT,\r\n                FB_PAGE, FB_COUNT, FB_WAY, FB_WHERE, FB_EXPERT,\r\n                FB_INFLICTER_SEX, FB_INFLICTER_AGE, FB_INFLICTER_MARRIAGE, FB_INFLICTER_SUICIDE, FB_INFLICTER_DISEASE,\r\n                FB_INFLICTER_SPIRIT, FB_INFLICTER_WINE, FB_INFLICTER_LERRER, FB_INFLICTER_RECORD, FB_INFLICTER_FACTOR,\r\n                FB_INFLICTER_RESULT, FB_VICTIMCOUNT, FB_BETWEEN, FB_RELATIONSHIP, FB_KIND,\r\n                FB_VICTIM_SEX, FB_VICTIM_AGE, FB_VICTIM_MURDER, FB_VICTIM_SPIRIT, FB_VICTIM_DISEASE,\r\n                FB_VICTIM_RESULT, FB_UPDDATE, FB_UPDUSER \r\n                ) values ( \r\n                ? , ? , ? , ? , ? ,\r\n                ? , ? , ? , ? , ? ,\r\n                ? , ? , ? , ? , ? ,\r\n                ? , ? , ? , ? , ? ,\r\n                ? , ? , ? , ? , ? ,\r\n                ? , ? , ? , ? , ? ,\r\n                ? , ? , ?  \r\n                ) \r\n                ";
+                strSql = @"
+                insert into SC_FEEDBACK (  
+                FB_SN, FB_NUM, FB_DATE, FB_NEWSPAPER, FB_LAYOUT,
+                FB_PAGE, FB_COUNT, FB_WAY, FB_WHERE, FB_EXPERT,
+                FB_INFLICTER_SEX, FB_INFLICTER_AGE, FB_INFLICTER_MARRIAGE, FB_INFLICTER_SUICIDE, FB_INFLICTER_DISEASE,
+                FB_INFLICTER_SPIRIT, FB_INFLICTER_WINE, FB_INFLICTER_LERRER, FB_INFLICTER_RECORD, FB_INFLICTER_FACTOR,
+                FB_INFLICTER_RESULT, FB_VICTIMCOUNT, FB_BETWEEN, FB_RELATIONSHIP, FB_KIND,
+                FB_VICTIM_SEX, FB_VICTIM_AGE, FB_VICTIM_MURDER, FB_VICTIM_SPIRIT, FB_VICTIM_DISEASE,
+                FB_VICTIM_RESULT, FB_UPDDATE, FB_UPDUSER 
+                ) values ( 
+                ? , ? , ? , ? , ? ,
+                ? , ? , ? , ? , ? ,
+                ? , ? , ? , ? , ? ,
+                ? , ? , ? , ? , ? ,
+                ? , ? , ? , ? , ? ,
+                ? , ? , ? , ? , ? ,
+                ? , ? , ?  
+                ) 
+                ";
 
                 aParams = new DBParams();
                 aParams.Add(new DBParam("@FB_SN", intSN));
@@ -412,7 +473,17 @@ public partial class Modules_Tools_mnt_Tools_mnt_01 : ProjBasePage
             DBParams aParams;
 
             // 異動基本資料檔
-            strSql = "\r\n            update SC_FEEDBACK set  \r\n            FB_NUM=? , FB_DATE=? , FB_NEWSPAPER=? , FB_LAYOUT=? , \r\n            FB_PAGE=? , FB_COUNT=? , FB_WAY=? , FB_WHERE=? , FB_EXPERT=? , \r\n            FB_INFLICTER_SEX=? , FB_INFLICTER_AGE=? , FB_INFLICTER_MARRIAGE=? , FB_INFLICTER_SUICIDE=? , FB_INFLICTER_DISEASE=? , \r\n            FB_INFLICTER_SPIRIT=? , FB_INFLICTER_WINE=? , FB_INFLICTER_LERRER=? , FB_INFLICTER_RECORD=? , FB_INFLICTER_FACTOR=? , \r\n            FB_INFLICTER_RESULT=? , FB_VICTIMCOUNT=? , FB_BETWEEN=? , FB_RELATIONSHIP=? , FB_KIND=? , \r\n            FB_VICTIM_SEX=? , FB_VICTIM_AGE=? , FB_VICTIM_MURDER=? , FB_VICTIM_SPIRIT=? , FB_VICTIM_DISEASE=? , \r\n            FB_VICTIM_RESULT=? , FB_UPDDATE=? , FB_UPDUSER=? \r\n            where FB_SN=?\r\n            ";
+            strSql = @"
+            update SC_FEEDBACK set  
+            FB_NUM=? , FB_DATE=? , FB_NEWSPAPER=? , FB_LAYOUT=? , 
+            FB_PAGE=? , FB_COUNT=? , FB_WAY=? , FB_WHERE=? , FB_EXPERT=? , 
+            FB_INFLICTER_SEX=? , FB_INFLICTER_AGE=? , FB_INFLICTER_MARRIAGE=? , FB_INFLICTER_SUICIDE=? , FB_INFLICTER_DISEASE=? , 
+            FB_INFLICTER_SPIRIT=? , FB_INFLICTER_WINE=? , FB_INFLICTER_LERRER=? , FB_INFLICTER_RECORD=? , FB_INFLICTER_FACTOR=? , 
+            FB_INFLICTER_RESULT=? , FB_VICTIMCOUNT=? , FB_BETWEEN=? , FB_RELATIONSHIP=? , FB_KIND=? , 
+            FB_VICTIM_SEX=? , FB_VICTIM_AGE=? , FB_VICTIM_MURDER=? , FB_VICTIM_SPIRIT=? , FB_VICTIM_DISEASE=? , 
+            FB_VICTIM_RESULT=? , FB_UPDDATE=? , FB_UPDUSER=? 
+            where FB_SN=?
+            ";
             aParams = new DBParams();
 
             aParams.Add(new DBParam("@FB_NUM", GetQueryString<string>("txtFB_NUM", "")));
@@ -479,7 +550,10 @@ public partial class Modules_Tools_mnt_Tools_mnt_01 : ProjBasePage
             string strSql;
             DBParams aParams;
 
-            strSql = "\r\n            delete from SC_FEEDBACK\r\n            where FB_SN=? \r\n            ";
+            strSql = @"
+            delete from SC_FEEDBACK
+            where FB_SN=? 
+            ";
             aParams = new DBParams();
             aParams.Add(new DBParam("@FB_SN", GetQueryString<string>("hidKEY", "")));
 
