@@ -368,8 +368,8 @@ public partial class Modules_Tools_mnt_Tools_mnt_02 : ProjBasePage
                 aParams.Add(new DBParam("@AB_MAIL", GetQueryString<string>("txtAB_MAIL", "")));
                 aParams.Add(new DBParam("@AB_CATEGORY", GetQueryString<string>("divAB_CATEGORY", "")));
                 aParams.Add(new DBParam("@AB_NOTE", GetQueryString<string>("txtAB_NOTE", "")));
-                aParams.Add(new DBParam("@FB_UPDDATE", GetSysDateTime()));
-                aParams.Add(new DBParam("@FB_UPDUSER", UserInfo.GetCurrent().login_UserId));
+                aParams.Add(new DBParam("@AB_UPDDATE", GetSysDateTime()));
+                aParams.Add(new DBParam("@AB_UPDUSER", UserInfo.GetCurrent().login_UserId));
 
                 if (db.ExecuteSQL(sSQL, aParams.ToArray()) == false)
                 {
@@ -411,8 +411,8 @@ public partial class Modules_Tools_mnt_Tools_mnt_02 : ProjBasePage
             aParams.Add(new DBParam("@AB_MAIL", GetQueryString<string>("txtAB_MAIL", "")));
             aParams.Add(new DBParam("@AB_CATEGORY", GetQueryString<string>("divAB_CATEGORY", "")));
             aParams.Add(new DBParam("@AB_NOTE", GetQueryString<string>("txtAB_NOTE", "")));
-            aParams.Add(new DBParam("@FB_UPDDATE", GetSysDateTime()));
-            aParams.Add(new DBParam("@FB_UPDUSER", UserInfo.GetCurrent().login_UserId));
+            aParams.Add(new DBParam("@AB_UPDDATE", GetSysDateTime()));
+            aParams.Add(new DBParam("@AB_UPDUSER", UserInfo.GetCurrent().login_UserId));
             aParams.Add(new DBParam("@AB_SN", GetQueryString<string>("hidKEY", "")));
 
             if (db.ExecuteSQL(sSQL, aParams.ToArray()) == false)
@@ -610,8 +610,8 @@ public partial class Modules_Tools_mnt_Tools_mnt_02 : ProjBasePage
                             aParams.Add(new DBParam("@AB_MAIL", dr["E-mail"].ToString().Trim()));
                             aParams.Add(new DBParam("@AB_CATEGORY", dr["類別"].ToString().Trim()));
                             aParams.Add(new DBParam("@AB_NOTE", dr["備註"].ToString().Trim()));
-                            aParams.Add(new DBParam("@FB_UPDDATE", GetSysDateTime()));
-                            aParams.Add(new DBParam("@FB_UPDUSER", UserInfo.GetCurrent().login_UserId));
+                            aParams.Add(new DBParam("@AB_UPDDATE", GetSysDateTime()));
+                            aParams.Add(new DBParam("@AB_UPDUSER", UserInfo.GetCurrent().login_UserId));
                             if (db.ExecuteSQL(sSQL, aParams.ToArray()) == false)
                             {
                                 if (db.Exception != null)
@@ -637,8 +637,8 @@ public partial class Modules_Tools_mnt_Tools_mnt_02 : ProjBasePage
                             aParams.Add(new DBParam("@AB_MAIL", dr["E-mail"].ToString().Trim()));
                             aParams.Add(new DBParam("@AB_CATEGORY", dr["類別"].ToString().Trim()));
                             aParams.Add(new DBParam("@AB_NOTE", dr["備註"].ToString().Trim()));
-                            aParams.Add(new DBParam("@FB_UPDDATE", GetSysDateTime()));
-                            aParams.Add(new DBParam("@FB_UPDUSER", UserInfo.GetCurrent().login_UserId));
+                            aParams.Add(new DBParam("@AB_UPDDATE", GetSysDateTime()));
+                            aParams.Add(new DBParam("@AB_UPDUSER", UserInfo.GetCurrent().login_UserId));
                             aParams.Add(new DBParam("@AB_SN", dr["序號"].ToString().Trim()));
 
                             if (db.ExecuteSQL(sSQL, aParams.ToArray()) == false)
