@@ -567,9 +567,9 @@ public partial class Modules_Tools_mnt_Tools_mnt_02 : ProjBasePage
                 dr["錯誤訊息"] = "";
                 if (lstError.Count > 0)
                 {
-                    //錯誤訊息欄位長度上限 100，超過的部分截掉
+                    //錯誤訊息欄位有長度上限，超過的部分截掉
                     string sError = string.Join("\r\n", lstError.ToArray());
-                    dr["錯誤訊息"] = sError.Substring(0, Math.Min(sError.Length, 100));
+                    dr["錯誤訊息"] = sError.Substring(0, Math.Min(sError.Length, dtImport.Columns["錯誤訊息"].MaxLength));
                     dtError.ImportRow(dr);
                     continue;
                 }
@@ -654,7 +654,7 @@ public partial class Modules_Tools_mnt_Tools_mnt_02 : ProjBasePage
                 catch (Exception ex)
                 {
                     db.RollbackTrans();
-                    dr["錯誤訊息"] = ex.Message.Substring(0, Math.Min(ex.Message.Length, 100));
+                    dr["錯誤訊息"] = ex.Message.Substring(0, Math.Min(ex.Message.Length, dtImport.Columns["錯誤訊息"].MaxLength));
                     dtError.ImportRow(dr);
                 }
             }
