@@ -192,5 +192,6 @@ public class AddressBookPageTests
     public void DoImport_OtherFileTypeAnswersWrongType()
     {
         Assert.Equal("wrong type", m_Site.Upload(Site.Page2, "book.csv", new byte[] { 0x41, 0x2c, 0x42 }));
+        Assert.Equal("wrong type", m_Site.Upload(Site.Page2, "book", new byte[] { 0x41, 0x2c, 0x42 }));
     }
 }

@@ -147,7 +147,7 @@ public partial class Modules_Tools_mnt_Tools_mnt_02 : ProjBasePage
                 HttpPostedFile postedFile = Request.Files["fileSingleUpload"];
 
                 string fileName = postedFile.FileName.Split('\\')[postedFile.FileName.Split('\\').Length - 1];
-                string fileExt = fileName.Substring(fileName.LastIndexOf('.')).ToLower();
+                string fileExt = Path.GetExtension(fileName).ToLower();
 
                 switch (fileExt)
                 {
